@@ -59,8 +59,9 @@ namespace EvlaFen
         public static SIPVoipSDK.CAbtoPhoneClass     VoipSDK;
 
         public static string crypt_file_pass = "<FILE_ENCRYPTION_KEY>";
-        public static string crypt_http_pass = "<HTTP_ENCRYPTION_KEY>";        
-        public static string crypt_http_iv = "<HTTP_ENCRYPTION_IV>";
+        // Valores de desenvolvimento (32 caracteres, Rijndael-256); cada implantação põe os seus.
+        public static string crypt_http_pass = "EvlaFenDevHttpKey-32bytes-000001";        
+        public static string crypt_http_iv = "EvlaFenDevHttpIV--32bytes-000001";
 
         public static string balanceValue = null;
         public static string balanceMD5Prefix = "<BALANCE_HASH_PREFIX>";
@@ -897,28 +898,36 @@ namespace EvlaFen
                 System.Threading.Thread.Sleep(1000);
             }
 
-            string[] lines = System.IO.File.ReadAllLines(PhoneManager.contactsFileName);
-            System.Collections.Generic.List<string> newLines = new System.Collections.Generic.List<string>();
-            foreach (string line in lines)
+            List<ReadWriteCsv.CsvRow> lines = new List<ReadWriteCsv.CsvRow>();
+            using (ReadWriteCsv.CsvFileReader reader = new ReadWriteCsv.CsvFileReader(contactsFileName))
             {
-                var columns = line.Split(',');
-                if (columns.Length < 3)
+                ReadWriteCsv.CsvRow line = new ReadWriteCsv.CsvRow();
+                while (reader.ReadRow(line))
                 {
-                    Array.Resize(ref columns, 3);
+                    lines.Add(line);
+                    line = new ReadWriteCsv.CsvRow();
                 }
-                if (columns[0] == oldContact.Nome && columns[1] == oldContact.Numero)
-                {
-                    columns[0] = newContact.Nome;
-                    columns[1] = newContact.Numero;
-                    if (!String.IsNullOrEmpty(newContact.Email))
-                    {
-                        columns[2] = newContact.Email;
-                    }
-                }
-                string newLine = columns[0] + "," + columns[1] + "," + columns[2];
-                newLines.Add(newLine);
             }
-            System.IO.File.WriteAllLines(PhoneManager.contactsFileName, newLines.ToArray());
+            using (ReadWriteCsv.CsvFileWriter writer = new ReadWriteCsv.CsvFileWriter(contactsFileName, false))
+            {
+                foreach (ReadWriteCsv.CsvRow columns in lines)
+                {
+                    while (columns.Count < 3)
+                    {
+                        columns.Add("");
+                    }
+                    if (columns[0] == oldContact.Nome && columns[1] == oldContact.Numero)
+                    {
+                        columns[0] = newContact.Nome;
+                        columns[1] = newContact.Numero;
+                        if (!String.IsNullOrEmpty(newContact.Email))
+                        {
+                            columns[2] = newContact.Email;
+                        }
+                    }
+                    writer.WriteRow(columns);
+                }
+            }
         }
 
         public static void UnRegisterAsync()
