@@ -57,6 +57,7 @@ namespace EvlaFen
             TimerRegister.Tick += new EventHandler(OnTimerCheckRegister);
 
             PhoneManager.initialize();
+            this.LogBox.Visible = PhoneManager.MostrarLog;
 
             // When a domain list exists, the domain field is hidden and the five controls below
             // move up 61 px to close the gap.
@@ -799,6 +800,7 @@ namespace EvlaFen
             AdvancedLoginOptions f = new AdvancedLoginOptions();
             f.StartPosition = FormStartPosition.CenterScreen;
             f.ShowDialog(this);
+            this.LogBox.Visible = PhoneManager.MostrarLog;
         }
 
         /// <summary>
