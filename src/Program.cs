@@ -47,7 +47,8 @@ namespace EvlaFen
             try
             {
                 Process outro = Process.GetProcessById(int.Parse(File.ReadAllText(pidFile)));
-                if (outro.Id != atual.Id && !outro.HasExited && outro.ProcessName == atual.ProcessName)
+                // Um pid reaproveitado por outro processo começou depois de o arquivo ser escrito.
+                if (outro.Id != atual.Id && !outro.HasExited && outro.StartTime <= File.GetLastWriteTime(pidFile))
                 {
                     return true;
                 }

@@ -132,10 +132,10 @@ namespace EvlaFen.Tests
 
         /// <summary>
         /// The program as a user starts it, with a saved password: it logs in by itself, and the
-        /// licence gate stops it.
+        /// licence gate stops it. A link opened meanwhile goes to it.
         /// </summary>
         [Fact]
-        public void SavedPasswordLogsInByItselfAtStart()
+        public void SavedPasswordLogsInByItselfAndALinkGoesToTheRunningProgram()
         {
             string home = Path.Combine(Path.GetTempPath(), "evlafen-tests-autologin");
             Ui.Run(() =>
@@ -169,10 +169,17 @@ namespace EvlaFen.Tests
                 p.BeginOutputReadLine();
                 Stopwatch watch = Stopwatch.StartNew();
                 while (!output.Contains("Token Erro inv") && watch.ElapsedMilliseconds < 20000) System.Threading.Thread.Sleep(100);
+
+                // A second start with a link, while this one runs, leaves the number and ends.
+                start.Arguments = "EvlaFen.exe tel:1003";
+                using (Process second = Process.Start(start))
+                    Assert.True(second.WaitForExit(10000), "the second start did not end");
+                Assert.False(p.HasExited);
                 p.Kill();
             }
             Assert.Contains("Validando token...", output);
             Assert.Contains("Token Erro inv", output);
+            Assert.Equal("1003", File.ReadAllText(Path.Combine(home, ".config", PhoneManager.nome, "comm.txt")));
         }
     }
 }
