@@ -20,7 +20,6 @@ namespace EvlaFen
 
             PhoneManager.setPhoneForm(this);
             TokenValidator.phoneForm = this;
-            PhoneManager.loadContactsFromCSV();
             this.AtualizaListaContatos();
             BalanceQuery.getUpdatedBalanceAsync();
 
@@ -91,8 +90,12 @@ namespace EvlaFen
             Activate();
         }
 
+        /// <summary>
+        /// Relê contacts.csv e mostra os contatos na lista.
+        /// </summary>
         private void AtualizaListaContatos()
         {
+            PhoneManager.loadContactsFromCSV();
             this.listContatos.Items.Clear();
             foreach (PhoneContact contato in PhoneManager.contacts)
             {
@@ -168,14 +171,18 @@ namespace EvlaFen
             Close();
         }
 
-        private void btnAdicionarContato_Click(object sender, EventArgs e)
+        private PhoneContact ContatoDosCampos()
         {
             PhoneContact contato = new PhoneContact();
             contato.Nome = this.textNomeContato.Text;
             contato.Numero = this.textNumeroContato.Text;
             contato.Email = this.textEmailContato.Text;
-            PhoneManager.addContact(contato);
-            PhoneManager.loadContactsFromCSV();
+            return contato;
+        }
+
+        private void btnAdicionarContato_Click(object sender, EventArgs e)
+        {
+            PhoneManager.addContact(ContatoDosCampos());
             AtualizaListaContatos();
         }
 
@@ -185,12 +192,7 @@ namespace EvlaFen
             {
                 return;
             }
-            PhoneContact novo = new PhoneContact();
-            novo.Nome = this.textNomeContato.Text;
-            novo.Numero = this.textNumeroContato.Text;
-            novo.Email = this.textEmailContato.Text;
-            PhoneManager.editContact(novo, (PhoneContact)this.listContatos.SelectedItems[0].Tag);
-            PhoneManager.loadContactsFromCSV();
+            PhoneManager.editContact(ContatoDosCampos(), (PhoneContact)this.listContatos.SelectedItems[0].Tag);
             AtualizaListaContatos();
         }
 
@@ -201,7 +203,6 @@ namespace EvlaFen
                 return;
             }
             PhoneManager.excluiContato((PhoneContact)this.listContatos.SelectedItems[0].Tag);
-            PhoneManager.loadContactsFromCSV();
             AtualizaListaContatos();
         }
 
