@@ -22,7 +22,18 @@ namespace EvlaFen
 
             byte[] buf = System.Text.Encoding.UTF8.GetBytes(parametros);
 
-            WebRequest requestWeb = WebRequest.Create(new Uri(url));
+            WebRequest requestWeb;
+            try
+            {
+                requestWeb = WebRequest.Create(new Uri(url));
+            }
+            catch (UriFormatException)
+            {
+                System.Console.WriteLine(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " - Erro consultando saldo.");
+                PhoneManager.balanceValue = null;
+                PhoneManager.balanceConsultando = false;
+                return;
+            }
 
             requestWeb.Method = "POST";
             requestWeb.ContentType = "application/x-www-form-urlencoded";
@@ -39,6 +50,7 @@ namespace EvlaFen
             {
                 System.Console.WriteLine(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " - Erro consultando saldo.");
                 ex.ToString();
+                PhoneManager.balanceValue = null;
                 PhoneManager.balanceConsultando = false;
                 return;
             }
@@ -85,6 +97,7 @@ namespace EvlaFen
         {
             if (!PhoneManager.balanceConsultando)
             {
+                PhoneManager.balanceConsultando = true;
                 Thread t = new Thread(getUpdatedBalance);
                 t.Start();
             }

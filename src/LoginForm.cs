@@ -271,6 +271,7 @@ namespace EvlaFen
 
                             // Delay for a second or 500ms.
                             TimerRegister.Interval = 500;
+                            TimerCount = 0;
 
                             TimerRegister.Start();
                         };
@@ -325,6 +326,7 @@ namespace EvlaFen
 
                 // Delay for a second or 500ms.
                 TimerRegister.Interval = 500;
+                TimerCount = 0;
 
                 TimerRegister.Start();
 
@@ -887,10 +889,17 @@ namespace EvlaFen
             JsonVersionCheck resultado;
             String json = PhoneManager.VersionCheckUpdates();
             // An empty response becomes a default object with no "OUT" status, so no prompt
-            // appears. The null check covers JSON that deserializes to null.
+            // appears. The null check covers JSON that deserializes to null and a body that is not JSON.
             if (json.Length > 0)
             {
-                resultado = JsonConvert.DeserializeObject<JsonVersionCheck>(json.ToString());
+                try
+                {
+                    resultado = JsonConvert.DeserializeObject<JsonVersionCheck>(json.ToString());
+                }
+                catch (JsonException)
+                {
+                    resultado = null;
+                }
             }
             else
             {

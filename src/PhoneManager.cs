@@ -846,7 +846,7 @@ namespace EvlaFen
             bool excluido = false;
             PhoneContact tempContact = null;
             ReadWriteCsv.CsvRow row = new ReadWriteCsv.CsvRow();
-            while (IsFileinUse(new System.IO.FileInfo(PhoneManager.contactsFileName)))
+            while (File.Exists(contactsFileName) && IsFileinUse(new System.IO.FileInfo(PhoneManager.contactsFileName)))
             {
                 System.Threading.Thread.Sleep(100);
             }
@@ -1044,7 +1044,7 @@ namespace EvlaFen
 
             if (PhoneManager.bloqueioAtaqueSIP)
             {
-                String dominioChamadora = address.Split('@')[1].ToString();
+                String dominioChamadora = address.Substring(address.IndexOf('@') + 1);
                 dominioChamadora = dominioChamadora.Replace(">", "");
                 if(dominioChamadora.IndexOf(';') > -1) dominioChamadora = dominioChamadora.Split(';')[0].ToString();
 
@@ -1347,6 +1347,7 @@ namespace EvlaFen
                     if (l.videoFormRef != null)
                     {
                         l.videoFormRef.Close();
+                        l.videoFormRef = null;
                     }
                     phoneFormRef.AtualizaGuiLinha(l);
                 }
@@ -1422,6 +1423,7 @@ namespace EvlaFen
             }
 
             Linha l = getLinhaSdkLineId(LineId);
+            if (l == null) return;
             l.onHoldStatus = (isHeld > 0) ? true : false;
             phoneFormRef.AtualizaGuiLinha(l);
         }
@@ -1697,7 +1699,7 @@ namespace EvlaFen
                     }
                     else
                     {
-                        window.lvChat.Items.Add("Falha ao enviar: ", reason);
+                        window.lvChat.Items.Add("Falha ao enviar: " + reason);
                     }
                 }
             }
@@ -1936,7 +1938,7 @@ namespace EvlaFen
                     return responseString;
                 }
             }
-            catch (IOException)
+            catch (Exception ex) when (ex is IOException || ex is WebException)
             {
                 Console.WriteLine(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " - Erro consultando versão 2.");
             }

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -127,6 +128,17 @@ namespace EvlaFen.Tests
                 Assert.Equal("1.0.55", f.novaVersao);
                 Assert.Contains("1.0.55", f.lblAddress.Text);
                 Assert.Contains("1.0.55", f.textChangelog.Text);
+                f.Close();
+
+                // An update server answering with a body that is not JSON shows no window and no error.
+                string uri = PhoneManager.uri_version_check;
+                PhoneManager.uri_version_check = "https://vendor.example/painel/balance_query.php";
+                try
+                {
+                    typeof(LoginForm).GetMethod("timerCheckUpdate", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(App.Login, new object[] { null, EventArgs.Empty });
+                    Assert.Null(Ui.OpenForm<VersionCheck>());
+                }
+                finally { PhoneManager.uri_version_check = uri; }
             });
         }
 

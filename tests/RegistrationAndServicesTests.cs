@@ -47,6 +47,12 @@ namespace EvlaFen.Tests
                 Assert.Equal("OUT", answer.Status);
                 Assert.Equal("1.0.55", answer.VersaoAtual);
                 Assert.Contains("1.0.55", answer.LinkAtualizacao);
+
+                // An HTTP error from the update server is no update, not an exception.
+                string uri = PhoneManager.uri_version_check;
+                PhoneManager.uri_version_check = "https://vendor.example/softphone/nao_existe.php";
+                try { Assert.Equal("", PhoneManager.VersionCheckUpdates()); }
+                finally { PhoneManager.uri_version_check = uri; }
             });
         }
 
@@ -65,6 +71,12 @@ namespace EvlaFen.Tests
                 PhoneManager.senha = "errada";
                 BalanceQuery.getUpdatedBalance();
                 Assert.Null(PhoneManager.balanceValue);
+
+                // A domain that is no host name ends the query with no balance, and it may run again.
+                PhoneManager.dominio = "dominio inválido";
+                BalanceQuery.getUpdatedBalance();
+                Assert.Null(PhoneManager.balanceValue);
+                Assert.False(PhoneManager.balanceConsultando);
                 PhoneManager.usuario = user;
                 PhoneManager.dominio = domain;
                 PhoneManager.senha = password;
