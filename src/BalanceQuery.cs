@@ -26,21 +26,11 @@ namespace EvlaFen
             try
             {
                 requestWeb = WebRequest.Create(new Uri(url));
-            }
-            catch (UriFormatException)
-            {
-                System.Console.WriteLine(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " - Erro consultando saldo.");
-                PhoneManager.balanceValue = null;
-                PhoneManager.balanceConsultando = false;
-                return;
-            }
 
-            requestWeb.Method = "POST";
-            requestWeb.ContentType = "application/x-www-form-urlencoded";
-            requestWeb.ContentLength = buf.Length;
+                requestWeb.Method = "POST";
+                requestWeb.ContentType = "application/x-www-form-urlencoded";
+                requestWeb.ContentLength = buf.Length;
 
-            try
-            {
                 using (Stream requestStream = requestWeb.GetRequestStream())
                 {
                     requestStream.Write(buf, 0, buf.Length);
