@@ -46,13 +46,20 @@ namespace EvlaFen
             this.panelDominio.BorderStyle = BorderStyle.None;
             // The border is removed before clipping because the rounded region would cut a drawn
             // border. The 10×10 ellipse sets the corner radius.
-            this.panelDominio.Region = Region.FromHrgn(CreateRoundRectRgn(0, 0, panelDominio.Width, panelDominio.Height, 10, 10));
+            // Region.FromHrgn copies the region, so each native handle is deleted after use.
+            IntPtr regiao = CreateRoundRectRgn(0, 0, panelDominio.Width, panelDominio.Height, 10, 10);
+            this.panelDominio.Region = Region.FromHrgn(regiao);
+            DeleteObject(regiao);
 
             this.panelContaSip.BorderStyle = BorderStyle.None;
-            this.panelContaSip.Region = Region.FromHrgn(CreateRoundRectRgn(0, 0, panelContaSip.Width, panelContaSip.Height, 10, 10));
+            regiao = CreateRoundRectRgn(0, 0, panelContaSip.Width, panelContaSip.Height, 10, 10);
+            this.panelContaSip.Region = Region.FromHrgn(regiao);
+            DeleteObject(regiao);
 
             this.panelSenha.BorderStyle = BorderStyle.None;
-            this.panelSenha.Region = Region.FromHrgn(CreateRoundRectRgn(0, 0, panelSenha.Width, panelSenha.Height, 10, 10));
+            regiao = CreateRoundRectRgn(0, 0, panelSenha.Width, panelSenha.Height, 10, 10);
+            this.panelSenha.Region = Region.FromHrgn(regiao);
+            DeleteObject(regiao);
 
             TimerRegister.Tick += new EventHandler(OnTimerCheckRegister);
 
@@ -633,6 +640,9 @@ namespace EvlaFen
             int nWidthEllipse, // width of ellipse
             int nHeightEllipse // height of ellipse
         );
+
+        [DllImport("Gdi32.dll", EntryPoint = "DeleteObject")]
+        private static extern bool DeleteObject(IntPtr hObject);
         #endregion
 
         private void LoginForm_MouseDown(object sender, MouseEventArgs e)

@@ -1,11 +1,12 @@
 /*
- * Stand-in for the two Windows API functions the softphone calls through P/Invoke
- * (Gdi32.dll CreateRoundRectRgn in LoginForm, user32.dll AnimateWindow in Utils.Animate),
+ * Stand-in for the Windows API functions the softphone calls through P/Invoke (Gdi32.dll
+ * CreateRoundRectRgn and DeleteObject in LoginForm, user32.dll AnimateWindow in Utils.Animate),
  * which Mono on Linux does not have. src/App.config maps both DLL names here with dllmap,
  * for non-Windows systems only.
  *
  * CreateRoundRectRgn does the real work: under Mono, Region.FromHrgn(h) takes a libgdiplus
- * region (GpRegion*), so the rounded rectangle is built as a libgdiplus path of four arcs.
+ * region (GpRegion*), so the rounded rectangle is built as a libgdiplus path of four arcs, and
+ * DeleteObject frees such a region (the only objects handed out here).
  * AnimateWindow is a plain stand-in: there is no window animation here; it reports success.
  */
 typedef void GpPath;
@@ -16,6 +17,7 @@ extern int GdipAddPathArc(GpPath *path, float x, float y, float width, float hei
 extern int GdipClosePathFigure(GpPath *path);
 extern int GdipCreateRegionPath(GpPath *path, GpRegion **region);
 extern int GdipDeletePath(GpPath *path);
+extern int GdipDeleteRegion(GpRegion *region);
 
 void *CreateRoundRectRgn(int left, int top, int right, int bottom, int widthEllipse, int heightEllipse)
 {
@@ -33,6 +35,11 @@ void *CreateRoundRectRgn(int left, int top, int right, int bottom, int widthElli
     GdipCreateRegionPath(path, &region);
     GdipDeletePath(path);
     return region;
+}
+
+int DeleteObject(void *handle)
+{
+    return handle != 0 && GdipDeleteRegion(handle) == 0;
 }
 
 int AnimateWindow(void *handle, int msec, int flags)
