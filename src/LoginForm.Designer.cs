@@ -138,7 +138,7 @@ namespace EvlaFen
             this.panelDominio.Controls.Add(this.textLoginDominio);
             resources.ApplyResources(this.panelDominio, "panelDominio");
             this.panelDominio.Name = "panelDominio";
-            this.panelDominio.MouseClick += new System.Windows.Forms.MouseEventHandler(this.pbl_Text_Dominio_MouseClick);
+            this.panelDominio.MouseClick += new System.Windows.Forms.MouseEventHandler(this.panelDominio_MouseClick);
             // 
             // textLoginDominio
             // 
@@ -156,7 +156,7 @@ namespace EvlaFen
             this.panelContaSip.Controls.Add(this.textLoginContaSip);
             resources.ApplyResources(this.panelContaSip, "panelContaSip");
             this.panelContaSip.Name = "panelContaSip";
-            this.panelContaSip.MouseClick += new System.Windows.Forms.MouseEventHandler(this.pnl_conta_sip_MouseClick);
+            this.panelContaSip.MouseClick += new System.Windows.Forms.MouseEventHandler(this.panelContaSip_MouseClick);
             // 
             // textLoginContaSip
             // 
@@ -174,7 +174,7 @@ namespace EvlaFen
             this.panelSenha.Controls.Add(this.textLoginSenha);
             resources.ApplyResources(this.panelSenha, "panelSenha");
             this.panelSenha.Name = "panelSenha";
-            this.panelSenha.MouseClick += new System.Windows.Forms.MouseEventHandler(this.pnlSenha_MouseClick);
+            this.panelSenha.MouseClick += new System.Windows.Forms.MouseEventHandler(this.panelSenha_MouseClick);
             // 
             // textLoginSenha
             // 
@@ -211,7 +211,7 @@ namespace EvlaFen
             resources.ApplyResources(this.pbEntrar, "pbEntrar");
             this.pbEntrar.Name = "pbEntrar";
             this.pbEntrar.TabStop = false;
-            this.pbEntrar.Click += new System.EventHandler(this.buttonLoginEntrar_Click_1);
+            this.pbEntrar.Click += new System.EventHandler(this.pbEntrar_Click);
             this.pbEntrar.MouseEnter += new System.EventHandler(this.pbEntrar_MouseEnter);
             this.pbEntrar.MouseLeave += new System.EventHandler(this.pbEntrar_MouseLeave);
             // 
@@ -225,7 +225,7 @@ namespace EvlaFen
             this.buttonConfig.Image = global::EvlaFen.Properties.Resources.gear_icon;
             this.buttonConfig.Name = "buttonConfig";
             this.buttonConfig.UseVisualStyleBackColor = false;
-            this.buttonConfig.Click += new System.EventHandler(this.lblConfigAvancada_Click);
+            this.buttonConfig.Click += new System.EventHandler(this.buttonConfig_Click);
             // 
             // pbLogo
             // 

@@ -160,7 +160,7 @@ namespace EvlaFen
         }
 
         //procede com o login, vao para a tela de phone
-        private void buttonLoginEntrar_Click_1(object sender, EventArgs e)
+        private void pbEntrar_Click(object sender, EventArgs e)
         {
             textoErroLogin.Visible = false;
 
@@ -684,7 +684,7 @@ namespace EvlaFen
 
         }
 
-        private void F_FormClosed(object sender, FormClosedEventArgs e)
+        private void TokenForm_FormClosed(object sender, FormClosedEventArgs e)
         {
             // Re-enables the form disabled in LoginForm_Shown while the key dialog was open.
             this.Enabled = true;
@@ -704,7 +704,7 @@ namespace EvlaFen
             this.panelDominio.BackColor = ColorTranslator.FromHtml("#363636");
         }
 
-        private void pbl_Text_Dominio_MouseClick(object sender, MouseEventArgs e)
+        private void panelDominio_MouseClick(object sender, MouseEventArgs e)
         {
             this.textLoginDominio.Focus();
         }
@@ -722,7 +722,7 @@ namespace EvlaFen
             this.panelContaSip.BackColor = ColorTranslator.FromHtml("#363636");
         }
 
-        private void pnl_conta_sip_MouseClick(object sender, MouseEventArgs e)
+        private void panelContaSip_MouseClick(object sender, MouseEventArgs e)
         {
             this.textLoginContaSip.Focus();
         }
@@ -740,7 +740,7 @@ namespace EvlaFen
             this.panelSenha.BackColor = ColorTranslator.FromHtml("#363636");
         }
 
-        private void pnlSenha_MouseClick(object sender, MouseEventArgs e)
+        private void panelSenha_MouseClick(object sender, MouseEventArgs e)
         {
             this.textLoginSenha.Focus();
         }
@@ -800,14 +800,14 @@ namespace EvlaFen
         }
         #endregion
 
-        private void lblConfigAvancada_MouseHover(object sender, EventArgs e)
+        private void buttonConfig_MouseHover(object sender, EventArgs e)
         {
         }
 
-        private void lblConfigAvancada_MouseLeave(object sender, EventArgs e)
+        private void buttonConfig_MouseLeave(object sender, EventArgs e)
         {
         }
-        private void lblConfigAvancada_Click(object sender, EventArgs e)
+        private void buttonConfig_Click(object sender, EventArgs e)
         {
             AdvancedLoginOptions f = new AdvancedLoginOptions();
             f.StartPosition = FormStartPosition.CenterScreen;
@@ -817,7 +817,7 @@ namespace EvlaFen
 
         /// <summary>
         /// With no server code saved, a fixed token is validated silently. Otherwise the key dialog
-        /// is required, and this form stays disabled until F_FormClosed.
+        /// is required, and this form stays disabled until TokenForm_FormClosed.
         /// </summary>
         private void LoginForm_Shown(object sender, EventArgs e)
         {
@@ -832,7 +832,7 @@ namespace EvlaFen
                     this.Enabled = false;
                     TokenForm f = new TokenForm();
                     f.StartPosition = FormStartPosition.CenterScreen;
-                    f.FormClosed += new FormClosedEventHandler(this.F_FormClosed);
+                    f.FormClosed += new FormClosedEventHandler(this.TokenForm_FormClosed);
                     f.ShowDialog(this);
                 }
                 
@@ -886,7 +886,7 @@ namespace EvlaFen
         private void buttonEntrarEmulado_Click(object sender, EventArgs e)
         {
             this.textLoginSenha.Focus();
-            this.buttonLoginEntrar_Click_1(sender, e);
+            this.pbEntrar_Click(sender, e);
         }
 
         /// <summary>
