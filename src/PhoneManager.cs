@@ -321,8 +321,8 @@ namespace EvlaFen
                         try
                         {
                             String pos = txtDecrypt.Substring(txtDecrypt.IndexOf("popupSobreposicao="));
-                            string bupo = pos.Substring(0, pos.IndexOf("\n")).Split('=')[1].ToString();
-                            if (bupo.Equals("enable"))
+                            string valorPopup = pos.Substring(0, pos.IndexOf("\n")).Split('=')[1].ToString();
+                            if (valorPopup.Equals("enable"))
                             {
                                 popupSobreposicao = true;
                             }
@@ -411,8 +411,8 @@ namespace EvlaFen
 
                     if (txtDecrypt.Contains("jsonConfig"))
                     {
-                        int bupoFin = txtDecrypt.LastIndexOf('}') - txtDecrypt.IndexOf("jsonConfig");
-                        serverConfig = JsonConvert.DeserializeObject<JsonConfig>(txtDecrypt.Substring(txtDecrypt.IndexOf("jsonConfig"), bupoFin + 1).Remove(0, 12));
+                        int fimJson = txtDecrypt.LastIndexOf('}') - txtDecrypt.IndexOf("jsonConfig");
+                        serverConfig = JsonConvert.DeserializeObject<JsonConfig>(txtDecrypt.Substring(txtDecrypt.IndexOf("jsonConfig"), fimJson + 1).Remove(0, 12));
                         if (String.IsNullOrEmpty(serverConfig.installationGuid))
                         {
                             serverConfig.installationGuid = Guid.NewGuid().ToString();
