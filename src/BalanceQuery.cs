@@ -36,10 +36,9 @@ namespace EvlaFen
                     requestStream.Write(buf, 0, buf.Length);
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 System.Console.WriteLine(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " - Erro consultando saldo.");
-                ex.ToString();
                 PhoneManager.balanceValue = null;
                 PhoneManager.balanceConsultando = false;
                 return;

@@ -117,7 +117,7 @@ namespace EvlaFen
                 }
                 catch (Exception e)
                 {
-                    Console.WriteLine("Customlogo bitmap error: " + e.Message.ToString());
+                    Console.WriteLine("Customlogo bitmap error: " + e.Message);
                     // An unreadable logo file is deleted so later starts fall back to the default
                     // logo instead of failing again.
                     System.IO.File.Delete(imageLocation);
@@ -372,8 +372,6 @@ namespace EvlaFen
                     f.lblErro.Text = TokenValidator.token_erro;
                     f.lblErro.Visible = true;
                     f.FormClosed += delegate (Object s, FormClosedEventArgs ev) {
-                        SIPVoipSDK.CConfig cfg = PhoneManager.phoneCfg;
-
                         // The dialog may have changed stored values, so the fields are refilled
                         // from PhoneManager before auto-login retries.
                         if (PhoneManager.dominioDigitadoUsuario != "")
@@ -845,8 +843,6 @@ namespace EvlaFen
                 // present, one second after the form is shown.
                 if (PhoneManager.SalvaSenha)
                 {
-                    SIPVoipSDK.CConfig cfg = PhoneManager.phoneCfg;
-
                     // A domain typed by the user wins over the saved one.
                     if (PhoneManager.dominioDigitadoUsuario != "")
                     {
@@ -904,7 +900,7 @@ namespace EvlaFen
             {
                 try
                 {
-                    resultado = JsonConvert.DeserializeObject<JsonVersionCheck>(json.ToString());
+                    resultado = JsonConvert.DeserializeObject<JsonVersionCheck>(json);
                 }
                 catch (JsonException)
                 {

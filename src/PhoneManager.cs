@@ -321,7 +321,7 @@ namespace EvlaFen
                         try
                         {
                             String pos = txtDecrypt.Substring(txtDecrypt.IndexOf("popupSobreposicao="));
-                            string valorPopup = pos.Substring(0, pos.IndexOf("\n")).Split('=')[1].ToString();
+                            string valorPopup = pos.Substring(0, pos.IndexOf("\n")).Split('=')[1];
                             if (valorPopup.Equals("enable"))
                             {
                                 popupSobreposicao = true;
@@ -346,7 +346,7 @@ namespace EvlaFen
                         try
                         {
                             String inicia = txtDecrypt.Substring(txtDecrypt.IndexOf("inicializaComSistema="));
-                            string inicializacao = inicia.Substring(0, inicia.IndexOf("\n")).Split('=')[1].ToString();
+                            string inicializacao = inicia.Substring(0, inicia.IndexOf("\n")).Split('=')[1];
                             if (inicializacao.Equals("enable"))
                             {
                                 inicializaComSistema = true;
@@ -388,7 +388,7 @@ namespace EvlaFen
                         try
                         {
                             String ddu = txtDecrypt.Substring(txtDecrypt.IndexOf("dominioDigitadoUsuario="));
-                            dominioDigitadoUsuario = ddu.Substring(0, ddu.IndexOf("\n")).Split('=')[1].ToString();
+                            dominioDigitadoUsuario = ddu.Substring(0, ddu.IndexOf("\n")).Split('=')[1];
                         }
                         catch (Exception e)
                         {
@@ -425,7 +425,7 @@ namespace EvlaFen
                         try
                         {
                             String arc = txtDecrypt.Substring(txtDecrypt.IndexOf("recordPath="));
-                            recordPath = arc.Substring(0, arc.IndexOf("\n")).Split('=')[1].ToString();
+                            recordPath = arc.Substring(0, arc.IndexOf("\n")).Split('=')[1];
                         }
                         catch (Exception e)
                         {
@@ -438,7 +438,7 @@ namespace EvlaFen
                         try
                         {
                             String arc = txtDecrypt.Substring(txtDecrypt.IndexOf("teclaAUX="));
-                            teclaAUX = arc.Substring(0, arc.IndexOf("\n")).Split('=')[1].ToString();
+                            teclaAUX = arc.Substring(0, arc.IndexOf("\n")).Split('=')[1];
                         }
                         catch (Exception e)
                         {
@@ -451,7 +451,7 @@ namespace EvlaFen
                         try
                         {
                             String arc = txtDecrypt.Substring(txtDecrypt.IndexOf("senhaAcessoConfig="));
-                            senhaAcessoConfig = arc.Substring(0, arc.IndexOf("\n")).Split('=')[1].ToString();
+                            senhaAcessoConfig = arc.Substring(0, arc.IndexOf("\n")).Split('=')[1];
                         }
                         catch (Exception e)
                         {
@@ -464,7 +464,7 @@ namespace EvlaFen
                         try
                         {
                             String arc = txtDecrypt.Substring(txtDecrypt.IndexOf("caminhoContatos="));
-                            contactsFileName = arc.Substring(0, arc.IndexOf("\n")).Split('=')[1].ToString();
+                            contactsFileName = arc.Substring(0, arc.IndexOf("\n")).Split('=')[1];
                         }
                         catch (Exception e)
                         {
@@ -477,8 +477,8 @@ namespace EvlaFen
                         try
                         {
                             String leitura = txtDecrypt.Substring(txtDecrypt.IndexOf("bloquearEditContatos="));
-                            string leitValue = leitura.Substring(0, leitura.IndexOf("\n")).Split('=')[1].ToString();
-                            if (leitValue.Equals("True") || leitValue.Equals(true))
+                            string leitValue = leitura.Substring(0, leitura.IndexOf("\n")).Split('=')[1];
+                            if (leitValue.Equals("True"))
                             {
                                 contactsLeitura = true;
                             }
@@ -497,7 +497,7 @@ namespace EvlaFen
                     {
                         try {
                             String ign = txtDecrypt.Substring(txtDecrypt.IndexOf("ignoraVersao="));
-                            ignoraVersao = ign.Substring(0, ign.IndexOf("\n")).Split('=')[1].ToString();
+                            ignoraVersao = ign.Substring(0, ign.IndexOf("\n")).Split('=')[1];
                         }
                         catch (Exception e) {
                             Console.WriteLine("Erro ignoraVersao: " + e.ToString());
@@ -1046,7 +1046,7 @@ namespace EvlaFen
             {
                 String dominioChamadora = address.Substring(address.IndexOf('@') + 1);
                 dominioChamadora = dominioChamadora.Replace(">", "");
-                if(dominioChamadora.IndexOf(';') > -1) dominioChamadora = dominioChamadora.Split(';')[0].ToString();
+                if(dominioChamadora.IndexOf(';') > -1) dominioChamadora = dominioChamadora.Split(';')[0];
 
                 String[] partesDominio = dominioChamadora.Split(':');
                 String dominioIpComPorta = "";
@@ -1097,7 +1097,7 @@ namespace EvlaFen
                     PhoneManager.log += "PopupSobreposicao: Disabled\n";
                 }
 
-                linhaTocando.isVideoCall = (videoChamada == 1)? true: false;
+                linhaTocando.isVideoCall = videoChamada == 1;
 
                 PhoneManager.phoneFormRef.AtualizaGuiLinha(linhaTocando);
             }
@@ -1110,7 +1110,7 @@ namespace EvlaFen
             {
                 return;
             }
-            if (antigaLinha.status != 0 && (!antigaLinha.onHoldForced))
+            if (antigaLinha.status != Linha.LINHA_PARADO && (!antigaLinha.onHoldForced))
             {
                 antigaLinha.onHoldForced = !antigaLinha.onHoldForced;
                 VoipSDK.HoldRetrieveCall(antigaLinha.sdkLineId);
@@ -1424,7 +1424,7 @@ namespace EvlaFen
 
             Linha l = getLinhaSdkLineId(LineId);
             if (l == null) return;
-            l.onHoldStatus = (isHeld > 0) ? true : false;
+            l.onHoldStatus = isHeld > 0;
             phoneFormRef.AtualizaGuiLinha(l);
         }
 
@@ -1790,7 +1790,7 @@ namespace EvlaFen
         {
             foreach (Linha linha in PhoneManager.linhas)
             {
-                if (linha.sdkLineId == (int)sdkLineId)
+                if (linha.sdkLineId == sdkLineId)
                 {
                     return linha;
                 }
@@ -1808,11 +1808,11 @@ namespace EvlaFen
         {
             foreach (Linha l in PhoneManager.linhas)
             {
-                if (l.sdkConnId == (int)sdkConnectionId)
+                if (l.sdkConnId == sdkConnectionId)
                 {
                     return l;
                 }
-                else if (l.sdkConnListId.IndexOf((int)sdkConnectionId) != -1)
+                else if (l.sdkConnListId.IndexOf(sdkConnectionId) != -1)
                 {
                     return l;
                 }
@@ -1846,8 +1846,7 @@ namespace EvlaFen
             //Criptografar essa String - efetivamente retornando um arquivo criptografado.
             String pConfig = VoipSDK.Config.StoreAsStr();
 
-            String tCFG = "";
-            tCFG = pConfig;
+            String tCFG = pConfig;
             
                 if(PhoneManager.SalvaSenha == true) tCFG = tCFG + "salvarsenha" + "\n";
                 if (PhoneManager.inicializaComSistema == true)
